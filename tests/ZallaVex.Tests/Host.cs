@@ -76,10 +76,10 @@ namespace ZallaVex.Tests
         /// A0 (dated after the filter's range) of customer 1, B1 of customer 2; invoices N1 (SO, of S1),
         /// N3 (SO, of A3), M1 (AR debit memo) of customer 1 and X2 (AR) of customer 2.
         /// </summary>
-        protected static void StoreSales()
+        protected static void StoreSales(bool distribution = true)
         {
             Store(
-                new FeaturesSet { DistributionModule = true, SubItem = false },
+                new FeaturesSet { DistributionModule = distribution, SubItem = false },
                 new Customer { BAccountID = 1, AcctCD = "ACME", AcctName = "Acme", Status = CustomerStatus.Active, CustomerClassID = "RETAIL" },
                 new Customer { BAccountID = 2, AcctCD = "OTHER", AcctName = "Other", Status = CustomerStatus.Active, CustomerClassID = "WHOLESALE" },
                 new InventoryItem { InventoryID = 10, InventoryCD = "BOLT", ItemClassID = 100, BaseUnit = "EA" },
