@@ -175,7 +175,6 @@ namespace PX.Data
         {
             if (a is string || b is string) return string.CompareOrdinal(a.ToString(), b.ToString());
             if (a is DateTime da && b is DateTime db) return da.CompareTo(db);
-            if (a is bool || b is bool) return Convert.ToBoolean(a).CompareTo(Convert.ToBoolean(b));
             return Convert.ToDecimal(a).CompareTo(Convert.ToDecimal(b));
         }
 

@@ -63,8 +63,7 @@ namespace PX.Data
     }
     public class PXSetPropertyException : PXException
     {
-        public PXSetPropertyException(string message, PXErrorLevel errorLevel) : base(message) { ErrorLevel = errorLevel; }
-        public PXErrorLevel ErrorLevel { get; }
+        public PXSetPropertyException(string message, PXErrorLevel errorLevel) : base(message) { }
     }
     public class PXBaseRedirectException : PXException
     {
@@ -86,7 +85,7 @@ namespace PX.Data
 
     public class PXRowSelectedEventArgs { public object Row { get; internal set; } }
     public class PXRowInsertingEventArgs { public object Row { get; internal set; } public bool Cancel { get; set; } }
-    public class PXFieldUpdatedEventArgs { public object Row { get; internal set; } public object OldValue { get; internal set; } }
+    public class PXFieldUpdatedEventArgs { public object Row { get; internal set; } }
     public class PXFieldDefaultingEventArgs { public object Row { get; internal set; } public object NewValue { get; set; } }
     public class PXFieldSelectingEventArgs { public object Row { get; internal set; } public object ReturnValue { get; set; } }
 

@@ -291,7 +291,7 @@ namespace PX.Data
             var changed = info.Props.Where(p => !Equals(p.GetValue(old), p.GetValue(row))).ToList();
             Current = row;
             foreach (var p in changed)
-                Graph.Raise(itemType.Name + "_" + p.Name + "_FieldUpdated", this, new PXFieldUpdatedEventArgs { Row = row, OldValue = p.GetValue(old) });
+                Graph.Raise(itemType.Name + "_" + p.Name + "_FieldUpdated", this, new PXFieldUpdatedEventArgs { Row = row });
             foreach (var (p, formula, depends) in info.Formulas)
                 if (changed.Any(c => depends.Contains(c.Name)))
                     p.SetValue(row, DacInfo.Compute(p, formula, row, Graph));
@@ -514,7 +514,6 @@ namespace PX.Data
     {
         readonly List<PXResult<T>> results;
         internal PXResultset(List<PXResult<T>> results) { this.results = results; }
-        public int Count => results.Count;
         public IEnumerator<PXResult<T>> GetEnumerator() => results.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public static implicit operator T(PXResultset<T> resultset) => resultset.results.Count == 0 ? null : (T)resultset.results[0];
