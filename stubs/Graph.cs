@@ -125,12 +125,15 @@ namespace PX.Data
         {
             foreach (var target in new object[] { this }.Concat(Extensions))
             {
-                var method = target.GetType().GetMethods(All).FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
+                var method = MethodNamed(target.GetType(), name);
                 if (method != null)
                     return (target, method);
             }
             return (null, null);
         }
+
+        internal static MethodInfo MethodNamed(Type type, string name)
+            => type.GetMethods(All).FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
 
         /// <summary>Raises Dac_Event or Dac_Field_Event on the graph's and its extensions' handlers.</summary>
         internal void Raise(string name, PXCache cache, object args)
@@ -363,6 +366,7 @@ namespace PX.Data
     public abstract class PXSelectBase<T> : PXSelectBase where T : class, IBqlTable, new()
     {
         readonly BqlCommand command;
+        (object Target, MethodInfo Method)? source;
 
         internal PXSelectBase(PXGraph graph, BqlCommand command)
         {
@@ -375,7 +379,7 @@ namespace PX.Data
 
         public PXResultset<T> Select(params object[] arguments)
         {
-            var (target, method) = Graph.FindMethod(Name);
+            var (target, method) = source ??= Graph.FindMethod(Name);
             List<PXResult<T>> results;
             if (method != null)
             {
@@ -533,8 +537,7 @@ namespace PX.Data
         internal void Bind(object owner, string name)
         {
             this.owner = owner;
-            method = owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase));
+            method = PXGraph.MethodNamed(owner.GetType(), name);
         }
 
         internal abstract PXCache Cache { get; }
