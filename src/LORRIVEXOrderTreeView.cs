@@ -972,9 +972,9 @@ namespace ZallaVex
                     data.Add(i);
                 }
             }
-            // Only the item IDs are copied. Quantities, prices and UOM of the selected lines are
-            // not.
-            var distinctData = data.Select(i => i.InventoryID).Distinct().ToList();
+            // Only the item IDs are copied, and lines with no item are skipped. Quantities, prices
+            // and UOM of the selected lines are not.
+            var distinctData = data.Select(i => i.InventoryID).Where(i => i != null).Distinct().ToList();
 
             SOOrderEntry entry;
             if (distinctData.Count > 0)

@@ -218,6 +218,7 @@ namespace ZallaVex.Tests
         public void J11_QuickSOCreationFromTickedLines()
         {
             StoreSales();
+            Store(new SOLine { OrderType = "SO", OrderNbr = "A3", LineNbr = 2, CustomerID = 1, OrderQty = 1, TranDesc = "Freight" });
             var graph = Overview();
             graph.newOrder.Press();
             foreach (var line in Lines(graph, Nodes(graph)[0]))
