@@ -32,7 +32,7 @@ namespace ZallaVex
         [PXString(15, IsUnicode = true)]
         [PXUIField(DisplayName = "Shipment Nbr.")]
         [PXSelector(typeof(Search<SOOrderShipment.shipmentNbr>),
-                  typeof(SOShipment.shipmentNbr),
+                  typeof(SOOrderShipment.shipmentNbr),
                   typeof(SOOrderShipment.orderNbr),
                   typeof(SOOrderShipment.customerID),
                   DirtyRead = true)]
