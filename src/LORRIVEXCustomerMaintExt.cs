@@ -31,9 +31,10 @@ namespace ZallaVex
         public virtual IEnumerable LORRIVEXOpenCustomerLaunchPad(PXAdapter adapter)
         {
 
-            // A new customer that has not been given an account ID yet cannot pre-fill the filter,
-            // so the action just returns the current records.
-            if (this.Base.BAccount.Current != null && Base.BAccount.Current.BAccountID != null)
+            // A new customer that is not saved yet has no real account ID (only a placeholder) and
+            // cannot pre-fill the filter, so the action just returns the current records.
+            if (this.Base.BAccount.Current != null && Base.BAccount.Current.BAccountID != null &&
+                Base.BAccount.Cache.GetStatus(Base.BAccount.Current) != PXEntryStatus.Inserted)
             {
                 LORRIVEXOrderTreeView graph = PXGraph.CreateInstance<LORRIVEXOrderTreeView>();
                 // Clears any cached state so the overview opens with only the filter inserted
