@@ -32,7 +32,7 @@ namespace ZallaVex
             /// <summary>
             /// This value is a display string; changing it also changes the translation key.
             /// </summary>
-            public const string PENDING_EMAIL = "Pending Enail";
+            public const string PENDING_EMAIL = "Pending Email";
             public const string CC = "CC Hold";
             public const string RESERVED = "Reserved";
             public const string REJECTED = "Rejected";

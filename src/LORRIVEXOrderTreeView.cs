@@ -520,7 +520,7 @@ namespace ZallaVex
                 {
                     foreach (PXResult<SOLine, SOOrder> result in PXSelectJoin<SOLine,
                                                                  InnerJoin<SOOrder, On<SOOrder.orderNbr, Equal<SOLine.orderNbr>, And<SOOrder.orderType, Equal<SOLine.orderType>>>>,
-                                                                 Where<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>>>.Select(this, TreeViewDataSource.Current.OrderNbr))
+                                                                 Where<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>, And<SOLine.orderType, Equal<Required<SOLine.orderType>>>>>.Select(this, TreeViewDataSource.Current.OrderNbr, TreeViewDataSource.Current.OrderType))
                     {
                         SOLine soLineRow = (SOLine)result;
                         CWSVSOLineExt detailExt = soLineRow.GetExtension<CWSVSOLineExt>();
@@ -1215,7 +1215,7 @@ namespace ZallaVex
                     statusS = "Scheduled";
                     break;
                 case "E":
-                    statusS = "Pending Enail";
+                    statusS = "Pending Email";
                     break;
                 case "W":
                     statusS = "CC Hold";
@@ -1304,8 +1304,7 @@ namespace ZallaVex
 
         /// <summary>
         /// The mapper for invoice lines ("AR"). The invoice reference goes into OrderNbr, which the
-        /// cache reuse in prevItems depends on. Cost, margin and ship fields are fixed at zero or
-        /// null.
+        /// cache reuse in prevItems depends on. Margin and ship fields are fixed at zero or null.
         /// </summary>
         private LORRIVEXLineDetailsSmartPanel ARTranToLineDetailsSmartPanel(ARTran arTranRow, InventoryItem item)
         {
@@ -1316,9 +1315,9 @@ namespace ZallaVex
                 newLineDetails.LineNbr = arTranRow.LineNbr;
                 newLineDetails.BranchID = arTranRow.BranchID;
                 newLineDetails.CuryDiscAmt = arTranRow.CuryDiscAmt;
-                newLineDetails.CuryExtCost = 0;
+                newLineDetails.CuryExtCost = arTranRow.TranCost;
                 newLineDetails.CuryLineAmt = arTranRow.TranAmt;
-                newLineDetails.CuryUnitCost = arTranRow.TranCost;
+                newLineDetails.CuryUnitCost = arTranRow.Qty == 0 ? 0 : arTranRow.TranCost / arTranRow.Qty;
                 newLineDetails.CuryUnitPrice = arTranRow.CuryUnitPrice;
                 newLineDetails.CustomerID = arTranRow.CustomerID;
                 newLineDetails.Descr = arTranRow.TranDesc;
@@ -1354,9 +1353,9 @@ namespace ZallaVex
                 newLineDetails.LineNbr = soShipLineRow.LineNbr; 
                 newLineDetails.BranchID = soLineRow.BranchID;
                 newLineDetails.CuryDiscAmt = soLineRow.CuryDiscAmt;
-                newLineDetails.CuryExtCost = 0;
+                newLineDetails.CuryExtCost = soShipLineRow.ExtCost;
                 newLineDetails.CuryLineAmt = soShipLineRow.LineAmt;
-                newLineDetails.CuryUnitCost = soShipLineRow.ExtCost;
+                newLineDetails.CuryUnitCost = soShipLineRow.UnitCost;
                 newLineDetails.CuryUnitPrice = soShipLineRow.UnitPrice;
                 newLineDetails.CustomerID = soShipLineRow.CustomerID;
                 newLineDetails.Descr = soShipLineRow.TranDesc;

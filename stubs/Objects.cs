@@ -382,6 +382,7 @@ namespace PX.Objects.SO
         public virtual int? InventoryID { get; set; }
         public virtual decimal? LineAmt { get; set; }
         public virtual decimal? ExtCost { get; set; }
+        public virtual decimal? UnitCost { get; set; }
         public virtual decimal? UnitPrice { get; set; }
         public virtual string TranDesc { get; set; }
         public virtual decimal? DiscPct { get; set; }
