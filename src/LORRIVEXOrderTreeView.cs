@@ -184,13 +184,13 @@ namespace ZallaVex
                                                                                    Where<SOOrderShipment.orderNbr, Equal<Required<SOOrderShipment.orderNbr>>>>.Select(this, itemCD.ToString().Replace("OO", "")))
                 {
 
-                    var so = (SOOrderShipment)result;
+                    var orderShipment = (SOOrderShipment)result;
                     var shipment = (SOShipment)result;
                     var poReceipt = (POReceipt)result;
 
                     // Link rows without a shipment number are skipped, so every shipment node has
                     // a usable "SS" key.
-                    if (so?.ShipmentNbr == null)
+                    if (orderShipment?.ShipmentNbr == null)
                         continue;
 
                     string statusS = "";
@@ -262,10 +262,10 @@ namespace ZallaVex
                     yield return
                           new LORRIVEXTreeViewItem()
                           {
-                              ItemCD = "SS" + so.ShipmentNbr.Trim(),
-                              Description = "Ship: " + so.ShipmentNbr.Trim() + " - " + statusS,
-                              OrderNbr = so.OrderNbr,
-                              ShipmentNbr = so.ShipmentNbr,
+                              ItemCD = "SS" + orderShipment.ShipmentNbr.Trim(),
+                              Description = "Ship: " + orderShipment.ShipmentNbr.Trim() + " - " + statusS,
+                              OrderNbr = orderShipment.OrderNbr,
+                              ShipmentNbr = orderShipment.ShipmentNbr,
                               ShipmentSource = shipmentSource
                           };
                 }
@@ -573,7 +573,7 @@ namespace ZallaVex
                     {
                         ARTran arTranRow = result;
                         InventoryItem item = PXSelect<InventoryItem, Where<InventoryItem.inventoryID, Equal<Required<InventoryItem.inventoryID>>>>.Select(this, arTranRow.InventoryID);
-                        dataList.Add(SOLineToLineDetails(arTranRow, item));
+                        dataList.Add(ARTranToLineDetails(arTranRow, item));
                     }
                 }
             }
@@ -716,21 +716,21 @@ namespace ZallaVex
                                                     .Select(this, filter.CustomerID))
                 {
                     ARHistory history = his;
-                    BaseARHistoryByPeriod bhpp = his;
-                    string Period = history.FinPeriodID;
+                    BaseARHistoryByPeriod byPeriod = his;
+                    string period = history.FinPeriodID;
                     // The year is taken from the first four characters of the financial period.
                     // Period "202403" counts toward 2024. Last year and the current year are
                     // matched by calendar year against today.
-                    if (IsPeriodWithinRange(Period, DateTime.Today.AddYears(-1).Year))
+                    if (IsPeriodInYear(period, DateTime.Today.AddYears(-1).Year))
                     {
-                        if (bhpp.FinPeriodID == bhpp.LastActivityPeriod)
+                        if (byPeriod.FinPeriodID == byPeriod.LastActivityPeriod)
                         {
                             lastYrSales +=history.FinPtdSales.Value;
                         }
                     }
-                    if (IsPeriodWithinRange(Period, DateTime.Today.Year))
+                    if (IsPeriodInYear(period, DateTime.Today.Year))
                     {
-                        if (bhpp.FinPeriodID == bhpp.LastActivityPeriod)
+                        if (byPeriod.FinPeriodID == byPeriod.LastActivityPeriod)
                         {
                             ytdSales += history.FinPtdSales.Value;
                         }
@@ -954,9 +954,9 @@ namespace ZallaVex
         [PXButton(CommitChanges = true)]
         public virtual IEnumerable NewOrder(PXAdapter adapter)
         {
-            LORRIVEXCustomerFilter f = CustFilter.Current;
+            LORRIVEXCustomerFilter filter = CustFilter.Current;
             // A customer is required only when no source order is present.
-            if (f == null || f.CustomerID == null)
+            if (filter == null || filter.CustomerID == null)
             {
                 if (TriggeredFromSO.Current == null)
                 {
@@ -984,9 +984,9 @@ namespace ZallaVex
                 // New order for the filtered customer. It opens unsaved in a new window.
                 if (TriggeredFromSO.Current == null)
                 {       
-                        SOOrder existingSOOrder = (SOOrder)entry.Document.Insert();
-                        existingSOOrder.CustomerID = f.CustomerID;
-                        existingSOOrder = entry.Document.Update(existingSOOrder);
+                        SOOrder newSOOrder = (SOOrder)entry.Document.Insert();
+                        newSOOrder.CustomerID = filter.CustomerID;
+                        newSOOrder = entry.Document.Update(newSOOrder);
 
                         SOLine newSOOrderLine = new SOLine();
                         foreach (int i in distinctData)
@@ -1050,11 +1050,11 @@ namespace ZallaVex
                     }
                     else if (record.ShipmentSource == "PORECEIPT")
                     {
-                        var shipmentEntry = PXGraph.CreateInstance<POReceiptEntry>();
-                        shipmentEntry.Document.Current = shipmentEntry.Document.Search<POReceipt.receiptNbr>((record.ShipmentNbr));
-                        if (shipmentEntry.Document.Current != null)
+                        var receiptEntry = PXGraph.CreateInstance<POReceiptEntry>();
+                        receiptEntry.Document.Current = receiptEntry.Document.Search<POReceipt.receiptNbr>((record.ShipmentNbr));
+                        if (receiptEntry.Document.Current != null)
                         {
-                            throw new PXRedirectRequiredException(shipmentEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
+                            throw new PXRedirectRequiredException(receiptEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
                         }
                     }
                 }
@@ -1104,11 +1104,11 @@ namespace ZallaVex
             {
                 if (TreeViewDataSource.Current.OrderNbr != null && TreeViewDataSource.Current.ShipmentNbr == null)
                 {
-                    LORRIVEXCustomerFilter f = CustFilter.Current;
+                    LORRIVEXCustomerFilter filter = CustFilter.Current;
                     var soEntry = PXGraph.CreateInstance<SOOrderEntry>();
 
                     SOOrder order = soEntry.Document.Insert();
-                    order.CustomerID = f.CustomerID;
+                    order.CustomerID = filter.CustomerID;
                     order = soEntry.Document.Update(order);
 
                     // PrevItems.Select() returns the lines cached for the selected order node.
@@ -1140,12 +1140,12 @@ namespace ZallaVex
             if (PrevItems.Current == null)
                 return;
 
-            var g = CreateInstance<PX.Objects.AR.CustomerMaint>();
+            var customerEntry = CreateInstance<PX.Objects.AR.CustomerMaint>();
 
-            g.BAccount.Current = g.BAccount.Search<PX.Objects.AR.Customer.bAccountID>(PrevItems.Current.CustomerID);
-            if (g.BAccount.Current != null)
+            customerEntry.BAccount.Current = customerEntry.BAccount.Search<PX.Objects.AR.Customer.bAccountID>(PrevItems.Current.CustomerID);
+            if (customerEntry.BAccount.Current != null)
             {
-                { throw new PXRedirectRequiredException(g, false, "Customer") { Mode = PXBaseRedirectException.WindowMode.NewWindow }; }
+                { throw new PXRedirectRequiredException(customerEntry, false, "Customer") { Mode = PXBaseRedirectException.WindowMode.NewWindow }; }
             }
         }
         #endregion
@@ -1173,9 +1173,9 @@ namespace ZallaVex
         /// Compares the first four characters of a period ID with a year. For example, ("202312",
         /// 2023) gives true. A period shorter than four characters, or not numeric, throws.
         /// </summary>
-        private bool IsPeriodWithinRange(string Period, int year)
+        private bool IsPeriodInYear(string period, int year)
         {
-            int p = Convert.ToInt16(Period.Substring(0, 4));
+            int p = Convert.ToInt16(period.Substring(0, 4));
             return p == year;
         }
 
@@ -1427,7 +1427,7 @@ namespace ZallaVex
             return result;
         }
 
-        private LORRIVEXLineDetails SOLineToLineDetails(ARTran arTranRow, InventoryItem item)
+        private LORRIVEXLineDetails ARTranToLineDetails(ARTran arTranRow, InventoryItem item)
         {
             LORRIVEXLineDetailsSmartPanel result = ARTranToLineDetailsSmartPanel(arTranRow, item);
             return result;
