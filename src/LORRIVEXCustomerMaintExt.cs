@@ -50,10 +50,7 @@ namespace ZallaVex
 
                 // Throwing the redirect is how the framework opens another screen; New mode opens
                 // it in a separate window and leaves this one as it is.
-                PXRedirectRequiredException ex = new PXRedirectRequiredException(graph, null);
-                ex.Mode = PXBaseRedirectException.WindowMode.New;
-
-                throw ex;
+                throw new PXRedirectRequiredException(graph, null) { Mode = PXBaseRedirectException.WindowMode.New };
             }
                              
             return adapter.Get();
@@ -99,10 +96,7 @@ namespace ZallaVex
             LORRIVEXOrderTreeView graph = PXGraph.CreateInstance<LORRIVEXOrderTreeView>();
             graph.Clear();
 
-            PXRedirectRequiredException ex = new PXRedirectRequiredException(graph, null);
-            ex.Mode = PXBaseRedirectException.WindowMode.New;
-
-            throw ex;
+            throw new PXRedirectRequiredException(graph, null) { Mode = PXBaseRedirectException.WindowMode.New };
         }
 
         protected virtual void InventoryItem_RowSelected(PXCache sender, PXRowSelectedEventArgs e)
@@ -165,10 +159,7 @@ namespace ZallaVex
                     OrderType = orderDoc.OrderType };
                 graph.TriggeredFromSO.Insert(bridge);
                 
-                PXRedirectRequiredException ex = new PXRedirectRequiredException(graph, null);
-                ex.Mode = PXBaseRedirectException.WindowMode.New;
-                
-                throw ex;
+                throw new PXRedirectRequiredException(graph, null) { Mode = PXBaseRedirectException.WindowMode.New };
             }
                         
             return adapter.Get();

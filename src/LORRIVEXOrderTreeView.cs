@@ -163,7 +163,7 @@ namespace ZallaVex
                                                     Or<Current<LORRIVEXCustomerFilter.invoiceNbr>, IsNull>>,
                                                   And<Where<ARRegister.origModule, Equal<BatchModule.moduleSO>,
                                                             And<SOOrderShipment.shipmentNbr, Equal<Required<SOOrderShipment.shipmentNbr>>>>>>>>>>>,
-                    Aggregate<GroupBy<ARTran.refNbr>>>.Select(this, itemCD.ToString().Replace("SS", "")))
+                    Aggregate<GroupBy<ARTran.refNbr>>>.Select(this, itemCD.Replace("SS", "")))
                 {
                     ARRegister arRegister = (ARRegister)result;
                     yield return createInvoiceNode(arRegister);
@@ -181,7 +181,7 @@ namespace ZallaVex
                 foreach (PXResult<SOOrderShipment, SOShipment, POReceipt> result in PXSelectJoin<SOOrderShipment,
                                                                                    LeftJoin<SOShipment, On<SOShipment.shipmentNbr, Equal<SOOrderShipment.shipmentNbr>, And<SOShipment.shipmentType, Equal<SOOrderShipment.shipmentType>>>,
                                                                                    LeftJoin<POReceipt, On<POReceipt.receiptNbr, Equal<SOOrderShipment.shipmentNbr>>>>,
-                                                                                   Where<SOOrderShipment.orderNbr, Equal<Required<SOOrderShipment.orderNbr>>>>.Select(this, itemCD.ToString().Replace("OO", "")))
+                                                                                   Where<SOOrderShipment.orderNbr, Equal<Required<SOOrderShipment.orderNbr>>>>.Select(this, itemCD.Replace("OO", "")))
                 {
 
                     var orderShipment = (SOOrderShipment)result;
@@ -201,8 +201,7 @@ namespace ZallaVex
                     if (shipment?.ShipmentNbr != null)
                     {
                         shipmentSource = "SOSHIPMENT";
-                        var statusS_ = shipment.Status.Trim().ToUpper();
-                        switch (statusS_)
+                        switch (shipment.Status.Trim().ToUpper())
                         {
                             case "N":
                                 statusS = "Open";
@@ -236,9 +235,7 @@ namespace ZallaVex
                     else if (poReceipt?.ReceiptNbr != null)
                     {
                         shipmentSource = "PORECEIPT";                       
-                        var statusS_ = poReceipt.Status.Trim().ToUpper();
-
-                        switch (statusS_)
+                        switch (poReceipt.Status.Trim().ToUpper())
                         {
                             
                             case "H":
@@ -292,7 +289,7 @@ namespace ZallaVex
                                                     Or<Current<LORRIVEXCustomerFilter.invoiceNbr>, IsNull>>,
                                                   And<Where<ARRegister.origModule, Equal<BatchModule.moduleSO>,
                                                             And<SOLine.orderNbr, Equal<Required<SOLine.orderNbr>>, And<SOOrderShipment.shipmentNbr, IsNull>>>>>>>>>>,
-                    Aggregate<GroupBy<ARTran.refNbr>>>.Select(this, itemCD.ToString().Replace("OO", "")))
+                    Aggregate<GroupBy<ARTran.refNbr>>>.Select(this, itemCD.Replace("OO", "")))
                 {
                     ARRegister arRegister = (ARRegister)result;
                     yield return createInvoiceNode(arRegister);
@@ -301,7 +298,7 @@ namespace ZallaVex
             
             // Root node. Its children are orders (only when the distribution feature is on) and
             // then AR-module invoices.
-            if (itemCD.ToString() == "0") //All customers Orders
+            if (itemCD == "0") //All customers Orders
             {
                 // Without the distribution feature the SO tables are not queried, and only
                 // AR-module invoices are listed.
@@ -617,7 +614,7 @@ namespace ZallaVex
 
                     if (item != null)
                     {
-                        detailExt.LORRIVEXItemClassID = item?.ItemClassID;
+                        detailExt.LORRIVEXItemClassID = item.ItemClassID;
                     }
 
                     yield return SOLineToLineDetailsSmartPanel(soLineRow, detailExt);
@@ -740,11 +737,10 @@ namespace ZallaVex
                 result.LastYRSales = lastYrSales;
                 result.YTDSales = ytdSales;
             }
-            List<LORRIVEXCustomerInfo> l = new List<LORRIVEXCustomerInfo>
+            return new List<LORRIVEXCustomerInfo>
             {
                 result
             };
-            return l;
         }
 
         #endregion
@@ -815,7 +811,7 @@ namespace ZallaVex
             }
             // With the customer cleared, the graph caches are reset, including the cached lines
             // and the selected node.
-            if (row != null && row.CustomerID == null)
+            if (row.CustomerID == null)
             {
                 this.Clear();
             }
@@ -934,11 +930,10 @@ namespace ZallaVex
                 InventorySummaryEnq instance = CreateInstance<InventorySummaryEnq>();
                 InventorySummaryEnqFilter filter = new InventorySummaryEnqFilter() { InventoryID = PrevItems.Current.InventoryID };
                 instance.Filter.Insert(filter);
-                PXRedirectRequiredException overrideEx = new PXRedirectRequiredException(instance, null)
+                throw new PXRedirectRequiredException(instance, null)
                 {
                     Mode = PXBaseRedirectException.WindowMode.NewWindow
                 };
-                throw overrideEx;
             }
             return adapter.Get();
         }
@@ -984,16 +979,13 @@ namespace ZallaVex
                 // New order for the filtered customer. It opens unsaved in a new window.
                 if (TriggeredFromSO.Current == null)
                 {       
-                        SOOrder newSOOrder = (SOOrder)entry.Document.Insert();
+                        SOOrder newSOOrder = entry.Document.Insert();
                         newSOOrder.CustomerID = filter.CustomerID;
                         newSOOrder = entry.Document.Update(newSOOrder);
 
-                        SOLine newSOOrderLine = new SOLine();
                         foreach (int i in distinctData)
                         {
-                            newSOOrderLine = new SOLine();
-                            newSOOrderLine.InventoryID = i;
-                            newSOOrderLine = entry.Transactions.Insert(newSOOrderLine);
+                            entry.Transactions.Insert(new SOLine() { InventoryID = i });
                         }
                         throw new PXRedirectRequiredException(entry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };                                         
                 }
@@ -1010,12 +1002,9 @@ namespace ZallaVex
                         {
                             throw new PXException("Records can only be inserted in open Sales Orders");
                         }
-                        SOLine newSOOrderLine = new SOLine();
                         foreach (int i in distinctData)
                         {
-                            newSOOrderLine = new SOLine();
-                            newSOOrderLine.InventoryID = i;
-                            newSOOrderLine = entry.Transactions.Insert(newSOOrderLine);
+                            entry.Transactions.Insert(new SOLine() { InventoryID = i });
                         }
                         entry.Actions.PressSave();
                     }
@@ -1042,7 +1031,7 @@ namespace ZallaVex
                     if (record.ShipmentSource == "SOSHIPMENT")
                     {
                         var shipmentEntry = PXGraph.CreateInstance<SOShipmentEntry>();
-                        shipmentEntry.Document.Current = shipmentEntry.Document.Search<SOShipment.shipmentNbr>((record.ShipmentNbr));
+                        shipmentEntry.Document.Current = shipmentEntry.Document.Search<SOShipment.shipmentNbr>(record.ShipmentNbr);
                         if (shipmentEntry.Document.Current != null)
                         {
                             throw new PXRedirectRequiredException(shipmentEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
@@ -1051,7 +1040,7 @@ namespace ZallaVex
                     else if (record.ShipmentSource == "PORECEIPT")
                     {
                         var receiptEntry = PXGraph.CreateInstance<POReceiptEntry>();
-                        receiptEntry.Document.Current = receiptEntry.Document.Search<POReceipt.receiptNbr>((record.ShipmentNbr));
+                        receiptEntry.Document.Current = receiptEntry.Document.Search<POReceipt.receiptNbr>(record.ShipmentNbr);
                         if (receiptEntry.Document.Current != null)
                         {
                             throw new PXRedirectRequiredException(receiptEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
@@ -1061,7 +1050,7 @@ namespace ZallaVex
                 else if (record.OrderNbr != null)
                 {
                     var soEntry = PXGraph.CreateInstance<SOOrderEntry>();
-                    soEntry.Document.Current = soEntry.Document.Search<SOOrder.orderNbr>((record.OrderNbr), record.OrderType);
+                    soEntry.Document.Current = soEntry.Document.Search<SOOrder.orderNbr>(record.OrderNbr, record.OrderType);
                     if (soEntry.Document.Current != null)
                     {
                         throw new PXRedirectRequiredException(soEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
@@ -1073,14 +1062,14 @@ namespace ZallaVex
                     // invoice screen. Whichever finds it opens. If neither finds it, nothing
                     // happens.
                     var invoiceEntry = PXGraph.CreateInstance<ARInvoiceEntry>();
-                    invoiceEntry.Document.Current = invoiceEntry.Document.Search<ARInvoice.refNbr>((record.InvoiceNbr), record.InvoiceDocType);
+                    invoiceEntry.Document.Current = invoiceEntry.Document.Search<ARInvoice.refNbr>(record.InvoiceNbr, record.InvoiceDocType);
                     if (invoiceEntry.Document.Current != null)
                     {
                         throw new PXRedirectRequiredException(invoiceEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
                     }
 
                     var soInvoiceEntry = PXGraph.CreateInstance<SOInvoiceEntry>();
-                    soInvoiceEntry.Document.Current = soInvoiceEntry.Document.Search<ARInvoice.refNbr>((record.InvoiceNbr), record.InvoiceDocType);
+                    soInvoiceEntry.Document.Current = soInvoiceEntry.Document.Search<ARInvoice.refNbr>(record.InvoiceNbr, record.InvoiceDocType);
                     if (soInvoiceEntry.Document.Current != null)
                     {
                         throw new PXRedirectRequiredException(soInvoiceEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
@@ -1122,7 +1111,7 @@ namespace ZallaVex
                             OrderQty = detailsRow.OrderQty,
                             UOM = detailsRow.UOM
                         };
-                        soLine = soEntry.Transactions.Insert(soLine);
+                        soEntry.Transactions.Insert(soLine);
                     }
 
                     throw new PXRedirectRequiredException(soEntry, null) { Mode = PXBaseRedirectException.WindowMode.NewWindow };
@@ -1145,7 +1134,7 @@ namespace ZallaVex
             customerEntry.BAccount.Current = customerEntry.BAccount.Search<PX.Objects.AR.Customer.bAccountID>(PrevItems.Current.CustomerID);
             if (customerEntry.BAccount.Current != null)
             {
-                { throw new PXRedirectRequiredException(customerEntry, false, "Customer") { Mode = PXBaseRedirectException.WindowMode.NewWindow }; }
+                throw new PXRedirectRequiredException(customerEntry, false, "Customer") { Mode = PXBaseRedirectException.WindowMode.NewWindow };
             }
         }
         #endregion
@@ -1423,14 +1412,12 @@ namespace ZallaVex
         /// </summary>
         private LORRIVEXLineDetails SOLineToLineDetails(SOLine soLineRow, CWSVSOLineExt detailExt)
         {
-            LORRIVEXLineDetailsSmartPanel result = SOLineToLineDetailsSmartPanel(soLineRow, detailExt);
-            return result;
+            return SOLineToLineDetailsSmartPanel(soLineRow, detailExt);
         }
 
         private LORRIVEXLineDetails ARTranToLineDetails(ARTran arTranRow, InventoryItem item)
         {
-            LORRIVEXLineDetailsSmartPanel result = ARTranToLineDetailsSmartPanel(arTranRow, item);
-            return result;
+            return ARTranToLineDetailsSmartPanel(arTranRow, item);
         }
         #endregion
     }
