@@ -166,7 +166,7 @@ namespace ZallaVex
                     Aggregate<GroupBy<ARTran.refNbr>>>.Select(this, itemCD.Replace("SS", "")))
                 {
                     ARRegister arRegister = (ARRegister)result;
-                    yield return createInvoiceNode(arRegister);
+                    yield return CreateInvoiceNode(arRegister);
                 }
             }
             // Order node. Its children are first the order's shipments or PO receipts, then its
@@ -193,7 +193,7 @@ namespace ZallaVex
                     if (orderShipment?.ShipmentNbr == null)
                         continue;
 
-                    string statusS = "";
+                    string status = "";
                     string shipmentSource = "";
 
                     // The one-letter SOShipment status codes are turned into labels here. Any code
@@ -204,31 +204,31 @@ namespace ZallaVex
                         switch (shipment.Status.Trim().ToUpper())
                         {
                             case "N":
-                                statusS = "Open";
+                                status = "Open";
                                 break;
                             case "H":
-                                statusS = "Hold";
+                                status = "Hold";
                                 break;
                             case "C":
-                                statusS = "Completed";
+                                status = "Completed";
                                 break;
                             case "L":
-                                statusS = "Cancelled";
+                                status = "Cancelled";
                                 break;
                             case "F":
-                                statusS = "Confirmed";
+                                status = "Confirmed";
                                 break;
                             case "I":
-                                statusS = "Invoiced";
+                                status = "Invoiced";
                                 break;
                             case "R":
-                                statusS = "Receipted";
+                                status = "Receipted";
                                 break;
                             case "A":
-                                statusS = "Auto Generated";
+                                status = "Auto Generated";
                                 break;
                             default:
-                                statusS = "Invoiced";
+                                status = "Invoiced";
                                 break;
                         }
                     }
@@ -239,13 +239,13 @@ namespace ZallaVex
                         {
                             
                             case "H":
-                                statusS = "Hold";
+                                status = "Hold";
                                 break;
                             case "B":
-                                statusS = "Balanced";
+                                status = "Balanced";
                                 break;
                             case "R":
-                                statusS = "Released";
+                                status = "Released";
                                 break;
 
                             default:
@@ -260,7 +260,7 @@ namespace ZallaVex
                           new LORRIVEXTreeViewItem()
                           {
                               ItemCD = "SS" + orderShipment.ShipmentNbr.Trim(),
-                              Description = "Ship: " + orderShipment.ShipmentNbr.Trim() + " - " + statusS,
+                              Description = "Ship: " + orderShipment.ShipmentNbr.Trim() + " - " + status,
                               OrderNbr = orderShipment.OrderNbr,
                               ShipmentNbr = orderShipment.ShipmentNbr,
                               ShipmentSource = shipmentSource
@@ -292,7 +292,7 @@ namespace ZallaVex
                     Aggregate<GroupBy<ARTran.refNbr>>>.Select(this, itemCD.Replace("OO", "")))
                 {
                     ARRegister arRegister = (ARRegister)result;
-                    yield return createInvoiceNode(arRegister);
+                    yield return CreateInvoiceNode(arRegister);
                 }
             }
             
@@ -407,7 +407,7 @@ namespace ZallaVex
                     Aggregate<GroupBy<ARTran.refNbr>>>.Select(this))
                 {
                     ARRegister arRegister = (ARRegister)result;
-                    yield return createInvoiceNode(arRegister);
+                    yield return CreateInvoiceNode(arRegister);
                 }
             }
         }
@@ -1173,59 +1173,59 @@ namespace ZallaVex
         /// number and the status label. Unlisted status codes show "Invoiced". With an empty
         /// reference number the node stays blank.
         /// </summary>
-        private LORRIVEXTreeViewItem createInvoiceNode(ARRegister arRegister)
+        private LORRIVEXTreeViewItem CreateInvoiceNode(ARRegister arRegister)
         {
             LORRIVEXTreeViewItem result = new LORRIVEXTreeViewItem();
-            string statusS;
+            string status;
             switch (arRegister.Status.Trim().ToUpper()) // docstatus
             {
                 case "N":
-                    statusS = "Open";
+                    status = "Open";
                     break;
                 case "H":
-                    statusS = "Hold";
+                    status = "Hold";
                     break;
                 case "P":
-                    statusS = "Pending Print";
+                    status = "Pending Print";
                     break;
                 case "V":
-                    statusS = "Voided";
+                    status = "Voided";
                     break;
                 case "R":
-                    statusS = "Credit Hold";
+                    status = "Credit Hold";
                     break;
                 case "C":
-                    statusS = "Closed";
+                    status = "Closed";
                     break;
                 case "B":
-                    statusS = "Balanced";
+                    status = "Balanced";
                     break;
                 case "S":
-                    statusS = "Scheduled";
+                    status = "Scheduled";
                     break;
                 case "E":
-                    statusS = "Pending Email";
+                    status = "Pending Email";
                     break;
                 case "W":
-                    statusS = "CC Hold";
+                    status = "CC Hold";
                     break;
                 case "Z":
-                    statusS = "Reserved";
+                    status = "Reserved";
                     break;
                 case "D":
-                    statusS = "Pending Approval";
+                    status = "Pending Approval";
                     break;
                 case "J":
-                    statusS = "Rejected";
+                    status = "Rejected";
                     break;
                 default:
-                    statusS = "Invoiced";
+                    status = "Invoiced";
                     break;
             }
             if (!string.IsNullOrEmpty(arRegister.RefNbr))
             {
                 result.ItemCD = "II" + arRegister.RefNbr.Trim();
-                result.Description = GetFormattedPrintDocTypeFor(arRegister.PrintDocType) + " " + arRegister.RefNbr.Trim() + " - " + statusS;
+                result.Description = GetFormattedPrintDocTypeFor(arRegister.PrintDocType) + " " + arRegister.RefNbr.Trim() + " - " + status;
                 result.InvoiceNbr = arRegister.RefNbr.Trim();
                 result.InvoiceDocType = arRegister.DocType.Trim();
                 result.ShipmentNbr = null;
