@@ -583,7 +583,7 @@ namespace ZallaVex
         }
         #endregion
 
-        #region View 1
+        #region Item history panel
         /// <summary>
         /// Item-history panel for the line chosen in the grid. SO, shipment and receipt lines
         /// (types "SO", "SH", "PO") show the item's sales-order lines. Invoice lines ("AR") show
@@ -974,7 +974,7 @@ namespace ZallaVex
             SOOrderEntry entry;
             if (distinctData.Count > 0)
             {
-                // case for invokation from Customer page
+                // case for invocation from Customer page
                 entry = PXGraph.CreateInstance<SOOrderEntry>();
                 // New order for the filtered customer. It opens unsaved in a new window.
                 if (TriggeredFromSO.Current == null)
@@ -991,7 +991,7 @@ namespace ZallaVex
                 }
                 else
                 {
-                    // case for invokation from another Sales order
+                    // case for invocation from another Sales order
                     entry.Document.Current = entry.Document.Search<SOOrder.orderNbr>(TriggeredFromSO.Current.OrderNbr,
                         TriggeredFromSO.Current.OrderType);
                     if (entry.Document.Current != null)
@@ -1354,7 +1354,7 @@ namespace ZallaVex
                 newLineDetails.Margin = 0;
                 newLineDetails.MarginPct = 0;
                 newLineDetails.OrderDate = soShipLineRow.TranDate;
-                newLineDetails.OrderNbr = soShipLineRow.ShipmentNbr; //WEEIRD BUT AS WE DISPLAY HERE ONLY THE NUMBER WE ASSING FOR ORDER NBR / FIND SUITABLE
+                newLineDetails.OrderNbr = soShipLineRow.ShipmentNbr; // the grid shows one document number per row
                 newLineDetails.OrderQty = soShipLineRow.Qty;
                 newLineDetails.OrderType = null;
                 newLineDetails.SalesPersonID = soLineRow.SalesPersonID;
@@ -1393,7 +1393,7 @@ namespace ZallaVex
                 newLineDetails.Margin = 0;
                 newLineDetails.MarginPct = 0;
                 newLineDetails.OrderDate = soLineSplitRow.TranDate;
-                newLineDetails.OrderNbr = soLineSplitRow.POReceiptNbr; //WEEIRD BUT AS WE DISPLAY HERE ONLY THE NUMBER WE ASSING FOR ORDER NBR / FIND SUITABLE
+                newLineDetails.OrderNbr = soLineSplitRow.POReceiptNbr; // the grid shows one document number per row
                 newLineDetails.OrderQty = soLineSplitRow.Qty;
                 newLineDetails.OrderType = null;
                 newLineDetails.SalesPersonID = soLineRow.SalesPersonID;
