@@ -955,7 +955,7 @@ namespace ZallaVex
             {
                 if (TriggeredFromSO.Current == null)
                 {
-                    throw new PXException("A Customer ID must be indicated");
+                    throw new PXException(LORRIVEXMessages.CUSTOMER_REQUIRED);
                 }
             }
 
@@ -1000,7 +1000,7 @@ namespace ZallaVex
                         // straight away, with no redirect.
                         if (entry.Document.Current.Status != "N" && entry.Document.Current.Status != "H")
                         {
-                            throw new PXException("Records can only be inserted in open Sales Orders");
+                            throw new PXException(LORRIVEXMessages.SALES_ORDER_RESTRICTION);
                         }
                         foreach (int i in distinctData)
                         {
